@@ -1,0 +1,6 @@
+/// <summary>
+/// Base class of all buffs.
+/// </summary>
+public abstract class Buff : PropEffect
+{
+}

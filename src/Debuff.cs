@@ -1,0 +1,6 @@
+/// <summary>
+/// Base class of all debuffs.
+/// </summary>
+public abstract class Debuff : PropEffect
+{
+}
