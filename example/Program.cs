@@ -50,15 +50,15 @@ public static class Program
                     break;
                 }
                 button.onClick.Invoke();
-                Wait(frame);
+                Wait(2 * frame);
                 break;
             case "key":
                 Loop.PressKey(Enum.Parse<KeyCode>(words[1]));
-                Wait(frame);
+                Wait(2 * frame);
                 break;
             case "button":
                 CrossPlatformInputManager.SetButtonDown(words[1]);
-                Wait(frame);
+                Wait(2 * frame);
                 break;
             case "axis":
                 CrossPlatformInputManager.SetAxis("Horizontal", float.Parse(words[1], CultureInfo.InvariantCulture));
