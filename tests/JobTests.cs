@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, each from the start of the example.</summary>
-public class JobTests
+/// <summary>One test a job, each from the start of the example; the rules they rest on are in RuleTests.cs.</summary>
+public partial class GameTests
 {
     protected Player player;
 
@@ -88,6 +88,10 @@ public class JobTests
         Assert.Equal(3, player.transform.position.x, 1);
         Assert.Equal(player.transform.position.x, Camera.main.transform.position.x, 0.1);
         Assert.Equal(-8, Camera.main.transform.position.z, 3);
+        player.UseProp(typeof(Confuse));
+        Program.Run("axis 0 1");
+        Program.Wait(1);
+        Assert.Equal(-3, player.transform.position.z, 0.1);
     }
 
     [Fact]
