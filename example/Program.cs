@@ -102,7 +102,7 @@ public static class Program
             Console.WriteLine($"camera at {Camera.main.transform.position} angles {Camera.main.transform.eulerAngles}");
         }
         GameObject canvas = GameObject.Find("Canvas");
-        Console.WriteLine("panels: " + string.Join(" ", Enumerable.Range(0, canvas.transform.childCount).Select(canvas.transform.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name)));
+        Console.WriteLine("canvas: " + string.Join(" ", Enumerable.Range(0, canvas.transform.childCount).Select(canvas.transform.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name)));
         foreach (Transform t in canvas.GetComponentsInChildren<Transform>(false).Skip(1))
         {
             string path = t.name;

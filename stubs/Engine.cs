@@ -15,7 +15,6 @@ namespace UnityEngine
             t = Mathf.Clamp(t, 0, 1);
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
-        public override string ToString() => $"({x:F1}, {y:F1})";
     }
 
     public struct Vector3

@@ -24,7 +24,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Filled }
+        public enum Type { Simple }
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1;
