@@ -26,19 +26,28 @@ namespace UnityEngine
             GameObject copy = GameObject.Copy(original, null, copies);
             foreach (Component component in copies.Values.OfType<Component>())
             {
-                for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
+                foreach (FieldInfo field in Fields(component))
                 {
-                    foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (field.GetValue(component) is Object value && copies.TryGetValue(value, out Object mapped))
                     {
-                        if (field.GetValue(component) is Object value && copies.TryGetValue(value, out Object mapped))
-                        {
-                            field.SetValue(component, mapped);
-                        }
+                        field.SetValue(component, mapped);
                     }
                 }
             }
             copy.Activated(true);
             return copy;
+        }
+
+        /// <summary>The fields of the component's own classes, below Component.</summary>
+        internal static IEnumerable<FieldInfo> Fields(Component component)
+        {
+            for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    yield return field;
+                }
+            }
         }
 
         /// <summary>Destroys the object at the end of the frame.</summary>
@@ -160,12 +169,9 @@ namespace UnityEngine
             foreach (Component component in source.components.Where(c => !(c is Transform)))
             {
                 Component clone = (Component)Activator.CreateInstance(component.GetType(), true);
-                for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
+                foreach (FieldInfo field in Object.Fields(component))
                 {
-                    foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        field.SetValue(clone, field.GetValue(component));
-                    }
+                    field.SetValue(clone, field.GetValue(component));
                 }
                 clone.gameObject = copy;
                 copy.components.Add(clone);
