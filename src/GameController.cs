@@ -138,14 +138,14 @@ public class GameController : MonoBehaviour
     /// <returns>The flying prop.</returns>
     public Prop CreateFlyingProp(Vector3 position)
     {
-        // Despite its name, prefab holds the new instance. It is parented with world position
-        // kept, so the position set next stays in world space.
-        Prop prefab = Instantiate(GameManager.instance.propPrefab).GetComponent<Prop>();
-        prefab.transform.SetParent(flyingPropParent);
+        // The new prop is parented with world position kept, so the position set next stays in
+        // world space.
+        Prop prop = Instantiate(GameManager.instance.propPrefab).GetComponent<Prop>();
+        prop.transform.SetParent(flyingPropParent);
         // The height always comes from the prefab, so flying props travel at one fixed height
         // whatever the caster's height.
-        prefab.transform.position = position.NewY(GameManager.instance.propPrefab.transform.position.y);
-        return prefab;
+        prop.transform.position = position.NewY(GameManager.instance.propPrefab.transform.position.y);
+        return prop;
     }
     /// <summary>
     /// Provide invisible food for spawning.
