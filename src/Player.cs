@@ -20,15 +20,15 @@ public class Player : Actor
     /// <summary>
     /// Record localEulerAngles from inspector.
     /// </summary>
-    private Vector3 cameraEularAngles;
+    private Vector3 cameraEulerAngles;
     /// <summary>
     /// Invert position of the camera.
     /// </summary>
     private Vector3 invertPosition;
     /// <summary>
-    /// Invert eular angles of the camera.
+    /// Invert euler angles of the camera.
     /// </summary>
-    private Vector3 invertEularAngles;
+    private Vector3 invertEulerAngles;
     /// <summary>
     /// Camera offset when prop effect working.
     /// </summary>
@@ -128,11 +128,11 @@ public class Player : Actor
         playerCast = GetComponent<PlayerCast>();
         /// Camera attitude.
         cameraPosition = Camera.main.transform.position;
-        cameraEularAngles = Camera.main.transform.eulerAngles;
+        cameraEulerAngles = Camera.main.transform.eulerAngles;
         // The invert view mirrors z and pitches 90 degrees further. Example: (0, 10, -8) at 50
         // degrees becomes (0, 10, 8) at 140 degrees.
         invertPosition = cameraPosition.NewZ(-cameraPosition.z);
-        invertEularAngles = cameraEularAngles.NewX(cameraEularAngles.x + 90);
+        invertEulerAngles = cameraEulerAngles.NewX(cameraEulerAngles.x + 90);
         cameraOffset = cameraPosition;
         nickname = GameManager.instance.playerName;
     }
@@ -300,7 +300,7 @@ public class Player : Actor
         // Only the offset changes here. The camera moves on the next OnUpdate, and not at all
         // while dead, while rotation changes at once.
         cameraOffset = invertPosition;
-        Camera.main.transform.eulerAngles = invertEularAngles;
+        Camera.main.transform.eulerAngles = invertEulerAngles;
     }
     /// <summary>
     /// Restore camera position and rotate.
@@ -310,7 +310,7 @@ public class Player : Actor
         // Same split as StartInvert: rotation is restored now, and position follows on the next
         // update.
         cameraOffset = cameraPosition;
-        Camera.main.transform.eulerAngles = cameraEularAngles;
+        Camera.main.transform.eulerAngles = cameraEulerAngles;
         base.StopInvert();
     }
 }
