@@ -76,8 +76,8 @@ public class Prop : MonoBehaviour
             {
                 // Speed is at least 15 and three times the target's speed. Speed 4 gives 15, speed
                 // 8 gives 24. Y is zeroed so the prop flies flat.
-                float str = Mathf.Max(target.speed, 5) * 3;
-                body.velocity = (target.transform.position - transform.position).NewY(0).normalized * str;
+                float speed = Mathf.Max(target.speed, 5) * 3;
+                body.velocity = (target.transform.position - transform.position).NewY(0).normalized * speed;
             }
         }
     }
