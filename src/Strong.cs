@@ -32,7 +32,7 @@ public class Strong : Buff
         actor.defence *= 2;
         /// Scale tween.
         iTween.Stop(gameObject);
-        iTween.ScaleTo(gameObject, iTween.Hash("time", scaleTime, "scale", Vector3.one * 2, "easetype", iTween.EaseType.easeInOutElastic));
+        iTween.ScaleTo(gameObject, iTween.Hash("time", scaleTime, "scale", Vector3.one * scale, "easetype", iTween.EaseType.easeInOutElastic));
     }
     /// <summary>
     /// Attack and defence of host restored.
