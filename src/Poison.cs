@@ -56,9 +56,9 @@ public class Poison : Debuff
                 /// Achieve.
                 host.kills++;
                 // Goes through the property, so the poison achievement check runs.
-                if (host is Player)
+                if (host is Player player)
                 {
-                    (host as Player).poisonKills++;
+                    player.poisonKills++;
                 }
             }
             time = UnityEngine.Time.time;
