@@ -1,5 +1,7 @@
+using UnityEngine;
+
 /// <summary>
-/// Not importing UnityEngine is why Time is fully qualified below. time starts at 0, so the first
+/// Healing buff recovers health once per second. time starts at 0, so the first
 /// tick heals at once. Over 4 seconds that is about 4 heals, up to 40 health.
 /// </summary>
 public class Healing : Buff
@@ -42,10 +44,10 @@ public class Healing : Buff
     protected override void OnProgress()
     {
         base.OnProgress();
-        if (UnityEngine.Time.time - time >= 1)
+        if (Time.time - time >= 1)
         {
             actor.Heal(hps);
-            time = UnityEngine.Time.time;
+            time = Time.time;
         }
     }
 }

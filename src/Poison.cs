@@ -1,4 +1,7 @@
+using UnityEngine;
+
 /// <summary>
+/// Poison debuff hurts the target once per second.
 /// time starts at 0, so the first tick already hurts. Over 4 seconds that is about 4 hits, up to 40
 /// damage.
 /// </summary>
@@ -44,7 +47,7 @@ public class Poison : Debuff
     protected override void OnProgress()
     {
         base.OnProgress();
-        if (UnityEngine.Time.time - time >= 1)
+        if (Time.time - time >= 1)
         {
             // The host is passed so the damage is attributed to the caster.
             actor.Hurt(dps, host);
@@ -61,7 +64,7 @@ public class Poison : Debuff
                     player.poisonKills++;
                 }
             }
-            time = UnityEngine.Time.time;
+            time = Time.time;
         }
     }
 }
