@@ -83,9 +83,9 @@ public class PlayerCast : MonoBehaviour
         {
             // At most five colliders are stored, so with more actors in range only the first five
             // are considered. Requires a layer named "Actor".
-            int c = Physics.OverlapSphereNonAlloc(transform.position, 7, scanActors, LayerMask.GetMask("Actor"));
+            int count = Physics.OverlapSphereNonAlloc(transform.position, 7, scanActors, LayerMask.GetMask("Actor"));
             float closestDistance = float.MaxValue;
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < count; i++)
             {
                 Actor actor = scanActors[i].GetComponent<Actor>();
                 // Skips the player itself and invalid actors.
