@@ -90,7 +90,7 @@ public class Leaderboard : MonoBehaviour
                     Image image = record.GetComponent<Image>();
                     // Only the player's row gets a visible background at half alpha. Other rows
                     // get alpha 0.
-                    image.color = actors[i].color.NewA(actors[i] is Player ? 0.5f : 0);
+                    image.color = actor.color.NewA(actor is Player ? 0.5f : 0);
                 }
                 else
                 {
